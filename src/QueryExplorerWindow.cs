@@ -42,12 +42,24 @@ namespace TFSQueryExplorer
         }
 
         /// <summary>
-        /// Matching is by literal caption, so it must equal the window's title text or no load
-        /// happens.
+        /// Keeps DTE and listens to its window events, so the control loads when this window is
+        /// created or activated.
+        /// </summary>
+        public void InitializeDTE(DTE2 dte2)
+        {
+            this.dte2 = dte2;
+            this.events = dte2.Events;
+            this.windowEvents = this.events.get_WindowEvents(null);
+            this.windowEvents.WindowCreated += new _dispWindowEvents_WindowCreatedEventHandler(windowEvents_WindowCreated);
+            this.windowEvents.WindowActivated += new _dispWindowEvents_WindowActivatedEventHandler(windowEvents_WindowActivated);
+        }
+
+        /// <summary>
+        /// Matching is by caption, which is the window's title text.
         /// </summary>
         private void windowEvents_WindowCreated(Window Window)
         {
-            if (Window.Caption == "Query Explorer")
+            if (Window.Caption == Resources.ToolWindowTitle)
                 this.control.LoadUI(this.dte2, false);
         }
 
@@ -57,7 +69,7 @@ namespace TFSQueryExplorer
         /// </summary>
         private void windowEvents_WindowActivated(Window GotFocus, Window LostFocus)
         {
-            if (GotFocus.Caption == "Query Explorer")
+            if (GotFocus.Caption == Resources.ToolWindowTitle)
                 this.control.LoadUI(this.dte2, false);
         }
     }
