@@ -66,7 +66,7 @@ namespace TFSQueryExplorer
             foreach (string queryGuid in tag.QueryGuids)
             {
                 StoredQuery storedQuery = wis.Projects[projectName].StoredQueries[new Guid(queryGuid)];
-                tagNode.Nodes.Add(new StoredQueryTreeNode(storedQuery,QueryNodeType.StoredQuery));
+                tagNode.Nodes.Add(new StoredQueryTreeNode(storedQuery,QueryNodeType.TaggedQuery));
             }
 
             return tagNode;
@@ -107,14 +107,15 @@ namespace TFSQueryExplorer
         }
 
         /// <summary>
-        /// Builds a standalone HTML page with one column per display field. A field a work item
-        /// lacks gives an empty red cell instead of aborting the report.
+        /// Builds a standalone HTML page, styled with the given style sheet, with one column per
+        /// display field. A field a work item lacks gives an empty red cell instead of aborting the
+        /// report.
         /// </summary>
-        public static string GetQueryHtmlReport(WorkItemCollection result, StoredQuery storedQuery)
+        public static string GetQueryHtmlReport(WorkItemCollection result, StoredQuery storedQuery, string style)
         {          
             StringBuilder html = new StringBuilder();
                         
-            html.AppendLine(string.Format("<html><head><style type=\"text/css\">{0}</style><title>Query {1} Results</title></head><body>", Resources.CssStyle, HtmlEncode(storedQuery.Name)));
+            html.AppendLine(string.Format("<html><head><style type=\"text/css\">{0}</style><title>Query {1} Results</title></head><body>", style, HtmlEncode(storedQuery.Name)));
             html.AppendLine(string.Format("<div class=\"reportTitle\">Query {0} Results ({1})</div><br>", HtmlEncode(storedQuery.Name), HtmlEncode(storedQuery.Project.Name)));
 
             html.AppendLine("<table>");

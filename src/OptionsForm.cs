@@ -460,12 +460,12 @@ namespace TFSQueryExplorer
             {
                 Microsoft.TeamFoundation.WorkItemTracking.Client.FieldDefinition fd =
                     (Microsoft.TeamFoundation.WorkItemTracking.Client.FieldDefinition)Defs.Current;
-                // Only these four field types are offered for searching. Every field is offered as
-                // a result column.
-                if (fd.FieldType == FieldType.Boolean ||
-	                fd.FieldType == FieldType.Double ||
-	                fd.FieldType == FieldType.TreePath ||
-	                fd.FieldType == FieldType.Integer)
+                // Only the text field types, which CONTAINS can search, are offered for searching.
+                // Every field is offered as a result column.
+                if (fd.FieldType == FieldType.String ||
+	                fd.FieldType == FieldType.PlainText ||
+	                fd.FieldType == FieldType.Html ||
+	                fd.FieldType == FieldType.History)
                 {
                     ListViewItem item = this.lvSearchFields.Items.Add(fd.Name);
                     item.Checked = this.settings.SearchFields.IndexOf(fd.ReferenceName) >= 0;

@@ -60,6 +60,7 @@ namespace TFSQueryExplorer
             this.addSubTagToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.deleteTagToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.renameToolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
+            this.openAllQueriesToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.cmsQueriesGroup = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.addQueryToolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItem4 = new System.Windows.Forms.ToolStripSeparator();
@@ -298,9 +299,10 @@ namespace TFSQueryExplorer
             this.cmsTag.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.addSubTagToolStripMenuItem,
             this.deleteTagToolStripMenuItem,
-            this.renameToolStripMenuItem1});
+            this.renameToolStripMenuItem1,
+            this.openAllQueriesToolStripMenuItem});
             this.cmsTag.Name = "cmsTag";
-            this.cmsTag.Size = new System.Drawing.Size(136, 70);
+            this.cmsTag.Size = new System.Drawing.Size(166, 92);
             // 
             // addSubTagToolStripMenuItem
             // 
@@ -322,6 +324,13 @@ namespace TFSQueryExplorer
             this.renameToolStripMenuItem1.Size = new System.Drawing.Size(135, 22);
             this.renameToolStripMenuItem1.Text = "Rename";
             this.renameToolStripMenuItem1.Click += new System.EventHandler(this.renameToolStripMenuItem1_Click);
+            // 
+            // openAllQueriesToolStripMenuItem
+            // 
+            this.openAllQueriesToolStripMenuItem.Name = "openAllQueriesToolStripMenuItem";
+            this.openAllQueriesToolStripMenuItem.Size = new System.Drawing.Size(165, 22);
+            this.openAllQueriesToolStripMenuItem.Text = "Open All Queries";
+            this.openAllQueriesToolStripMenuItem.Click += new System.EventHandler(this.openAllQueriesToolStripMenuItem_Click);
             // 
             // cmsQueriesGroup
             // 
@@ -705,6 +714,7 @@ namespace TFSQueryExplorer
         private System.Windows.Forms.ToolStripSeparator toolStripMenuItem4;
         private System.Windows.Forms.ToolStripMenuItem pasteToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem renameToolStripMenuItem1;
+        private System.Windows.Forms.ToolStripMenuItem openAllQueriesToolStripMenuItem;
         private System.Windows.Forms.ToolStripSeparator toolStripMenuItem2;
         private System.Windows.Forms.ToolStripMenuItem addWorkItemFromTemplateToolStripMenuItem;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator2;

@@ -96,8 +96,8 @@ namespace TFSQueryExplorer
                     // settings file.
                     settings = new QueryExplorerSettings();
                     gbFavorites.Visible = settings.ShowFavorites;
-                    // The favorites list is not cleared here.
                     tvQueries.Nodes.Clear();
+                    lvFavorites.Items.Clear();
                     this.dte2 = dte2;
                     tfsExt = dte2.GetObject("Microsoft.VisualStudio.TeamFoundation.TeamFoundationServerExt") as TeamFoundationServerExt;
                     // A null DomainUri means Team Explorer has no active server, so only a hint
@@ -324,7 +324,7 @@ namespace TFSQueryExplorer
             tagToolStripMenuItem.DropDownItems.Clear();
             // Tags for the menu come from the settings entry for the query's project. Without
             // tags, or without a settings entry, the Tag item is disabled.
-            Project project = server.GetProject(((StoredQueryTreeNode)tvQueries.SelectedNode).StoredQuery.Project.Name);
+            Project project = server.GetProject(((StoredQueryTreeNode)tvQueries.SelectedNode).StoredQuery.Project.Uri.AbsoluteUri);
             if (project != null)
             {
                 List<QueryTag> queryTags = project.GetAllTags();
@@ -378,7 +378,7 @@ namespace TFSQueryExplorer
                 // The tag node is located by its Name key, which is the tag guid. Find returns an
                 // empty array when no node has that key.
                 TreeNode tagNode = tvQueries.Nodes.Find(tagGuid, true)[0];
-                tagNode.Nodes.Add(Functions.CreateTreeNode(storedQuery.QueryGuid.ToString(), storedQuery.Name, 4, storedQuery));
+                tagNode.Nodes.Add(new StoredQueryTreeNode(storedQuery, QueryNodeType.TaggedQuery));
 
                 settings.Save();
             }
@@ -1197,10 +1197,10 @@ namespace TFSQueryExplorer
 
         private void RemoveQueryNodesFromNode(TreeNode treeNode, string queryGuid)
         {
-            // Removing a node while enumerating its parent's Nodes changes the collection being
-            // iterated.
-            foreach (TreeNode node in treeNode.Nodes)
+            // Walks backwards, so removing a node does not skip the one after it.
+            for (int i = treeNode.Nodes.Count - 1; i >= 0; i--)
             {
+                TreeNode node = treeNode.Nodes[i];
                 if (node.GetType() == typeof(QueryTagTreeNode))
                 {
                     RemoveQueryNodesFromNode(node, queryGuid);
@@ -1213,11 +1213,12 @@ namespace TFSQueryExplorer
             }
         }
 
-        private void RemoveQueryFromAllTags(string projectName, string queryGuid)
+        private void RemoveQueryFromAllTags(string projectUri, string queryGuid)
         {
-            // The lookup is by project name. Tagged-query nodes are removed from the tree below,
-            // so settings and tree stay in step.
-            List<QueryTag> allQueryTags = server.GetProject(projectName).GetAllTags();
+            // The lookup is by project URI, and gives an empty entry for a project without tags.
+            // Tagged-query nodes are removed from the tree below, so settings and tree stay in
+            // step.
+            List<QueryTag> allQueryTags = Functions.GetProject(tfs.Uri.AbsoluteUri, projectUri, settings).GetAllTags();
             foreach (QueryTag queryTag in allQueryTags)
             {
                 if (queryTag.QueryGuids.IndexOf(queryGuid) >= 0)
@@ -1255,7 +1256,7 @@ namespace TFSQueryExplorer
                 {
                     // Tag references are removed before the server delete, while SelectedNode
                     // still points at the query node that the parent walk relies on.
-                    RemoveQueryFromAllTags(sq.Project.Name, sq.QueryGuid.ToString());
+                    RemoveQueryFromAllTags(sq.Project.Uri.AbsoluteUri, sq.QueryGuid.ToString());
                     sq.Project.StoredQueries.Remove(sq);
                     tvQueries.SelectedNode.Remove();
                 }
@@ -1400,7 +1401,7 @@ namespace TFSQueryExplorer
                     message.From = new MailAddress(settings.FromAddress);
                     message.Subject = string.Format("Query Results for {0} ({1})", storedQuery.Name, storedQuery.Project.Name);
                     message.IsBodyHtml = true;
-                    message.Body = Functions.GetQueryHtmlReport(workItems, storedQuery);
+                    message.Body = Functions.GetQueryHtmlReport(workItems, storedQuery, settings.HtmlReportTableStyle);
 
                     // Recipients are separated by semicolons. An empty entry makes MailAddress
                     // throw before anything is sent.
@@ -1439,7 +1440,7 @@ namespace TFSQueryExplorer
             // The report goes to the temp folder as "{query name}.htm" and overwrites an earlier
             // file of that name. It opens with the default handler for .htm files.
             string path = Path.Combine(Path.GetTempPath(), storedQuery.Name + ".htm");
-            File.WriteAllText(path, Functions.GetQueryHtmlReport(workItems, storedQuery));
+            File.WriteAllText(path, Functions.GetQueryHtmlReport(workItems, storedQuery, settings.HtmlReportTableStyle));
             System.Diagnostics.Process.Start(path);
         }
 

@@ -19,6 +19,7 @@ namespace TFSQueryExplorer.Tests
         public const string PhoenixUri = "vstfs:///Classification/TeamProject/4b1f0c6e-2d55-4a7c-9a3e-0f1e2d3c4b5a";
         public const string AllWorkItems = "a1d3c3f0-1b2a-4c5d-8e9f-000000000001";
         public const string ActiveBugs = "a1d3c3f0-1b2a-4c5d-8e9f-000000000002";
+        public const string MyWorkItems = "a1d3c3f0-1b2a-4c5d-8e9f-000000000003";
 
         private Form form;
         private QueryExplorer control;
@@ -73,6 +74,24 @@ namespace TFSQueryExplorer.Tests
                 "<resultFields><resultField name=\"System.Id\" /><resultField name=\"System.Title\" /></resultFields>" +
                 "<servers><server uri=\"http://tfs.example:8080/\"><projects>" + projects + "</projects><favorites>" + favorites + "</favorites></server></servers>" +
                 "</queryExplorerSettings>";
+        }
+
+        /// <summary>The Phoenix project's tags in a settings file: "Release" holds Active Bugs and
+        /// the sub-tag "Hotfix", which holds My Work Items.</summary>
+        public static string PhoenixTags
+        {
+            get
+            {
+                return "<project uri=\"" + PhoenixUri + "\"><tags><tag guid=\"t1\" name=\"Release\"><tags>" +
+                    "<tag guid=\"t2\" name=\"Hotfix\"><tags /><queries><query guid=\"" + MyWorkItems + "\" /></queries></tag>" +
+                    "</tags><queries><query guid=\"" + ActiveBugs + "\" /></queries></tag></tags></project>";
+            }
+        }
+
+        /// <summary>The settings file as it stands.</summary>
+        public static string SettingsText
+        {
+            get { return File.ReadAllText(SettingsFile); }
         }
 
         public Form Form
@@ -164,6 +183,20 @@ namespace TFSQueryExplorer.Tests
             Raise("tvQueries_MouseDown", Tree, new MouseEventArgs(MouseButtons.Right, 1, point.X, point.Y, 0));
         }
 
+        /// <summary>Types a label into the tree's label edit and presses Enter (Mono's label edit box).</summary>
+        public void Type(string text)
+        {
+            BindingFlags field = BindingFlags.Instance | BindingFlags.NonPublic;
+            ((TextBox)typeof(TreeView).GetField("edit_text_box", field).GetValue(Tree)).Text = text;
+            ((TreeNode)typeof(TreeView).GetField("edit_node", field).GetValue(Tree)).EndEdit(false);
+            Application.DoEvents();
+        }
+
+        public void Press(Keys key)
+        {
+            Raise("tvQueries_KeyDown", Tree, new KeyEventArgs(key));
+        }
+
         /// <summary>Drops a query node on another node, as a drag from the tree does.</summary>
         public void Drop(TreeNode query, TreeNode target, string handler, Control onto)
         {
@@ -198,7 +231,8 @@ namespace TFSQueryExplorer.Tests
 
     /// <summary>
     /// Answers the modal dialogs that open while it lives: message boxes get the given answer and
-    /// their texts are kept; the package's next own dialog goes to the handler.
+    /// their texts are kept; the package's next own dialog goes to the handler. Dialogs open
+    /// before it are left to the one that answers them.
     /// </summary>
     public class Dialogs : IDisposable
     {
@@ -208,10 +242,12 @@ namespace TFSQueryExplorer.Tests
         private DialogResult answer;
         private FormHandler handler;
         private List<string> messages = new List<string>();
+        private List<Form> earlier;
 
         public Dialogs(DialogResult answer)
         {
             this.answer = answer;
+            this.earlier = new List<Form>(OpenForms());
             timer.Interval = 50;
             timer.Tick += new EventHandler(Answer);
             timer.Start();
@@ -231,7 +267,7 @@ namespace TFSQueryExplorer.Tests
         {
             foreach (Form form in new List<Form>(OpenForms()))
             {
-                if (!form.Modal || !form.Visible)
+                if (!form.Modal || !form.Visible || earlier.Contains(form))
                     continue;
                 if (form.GetType().Name == "MessageBoxForm")
                 {

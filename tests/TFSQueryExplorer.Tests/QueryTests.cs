@@ -120,6 +120,7 @@ namespace TFSQueryExplorer.Tests
                 Assert.Contains("RCPT TO:<bob@tfs.example>", mail);
                 Assert.Contains("RCPT TO:<carol@tfs.example>", mail);
                 Assert.Contains("Subject: Query Results for Active Bugs (Phoenix)", mail);
+                Assert.Contains("td {color:teal}", mail);
                 Assert.Contains("Report totals are rounded twice", mail);
             }
         }
