@@ -279,11 +279,6 @@ namespace Microsoft.TeamFoundation.WorkItemTracking.Client
             get { return displayFields; }
         }
 
-        public int Count
-        {
-            get { return workItems.Count; }
-        }
-
         public IEnumerator GetEnumerator()
         {
             return workItems.GetEnumerator();
@@ -335,13 +330,11 @@ namespace Microsoft.TeamFoundation.WorkItemTracking.Client
         public string QueryText
         {
             get { return queryText; }
-            set { queryText = value; }
         }
 
         public string Description
         {
             get { return description; }
-            set { description = value; }
         }
 
         public Project Project

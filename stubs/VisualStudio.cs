@@ -80,7 +80,7 @@ namespace Microsoft.VisualStudio.Shell
     /// <summary>
     /// Sited by the shell with its services; SetSite runs Initialize.
     /// </summary>
-    public abstract class Package : IServiceProvider
+    public abstract class Package
     {
         private IServiceProvider site;
         private System.Collections.Generic.Dictionary<Type, ToolWindowPane> toolWindows = new System.Collections.Generic.Dictionary<Type, ToolWindowPane>();
@@ -98,11 +98,6 @@ namespace Microsoft.VisualStudio.Shell
         protected object GetService(Type serviceType)
         {
             return site.GetService(serviceType);
-        }
-
-        object IServiceProvider.GetService(Type serviceType)
-        {
-            return GetService(serviceType);
         }
 
         /// <summary>
