@@ -125,8 +125,9 @@ namespace Microsoft.VisualStudio.TeamFoundation.WorkItemTracking
 
         public IQueryDocument GetQuery(TeamFoundationServer tfs, string queryGuid, object caller)
         {
-            StoredQuery query = Store(tfs).GetStoredQuery(new Guid(queryGuid));
-            return NewQueryDocument(query.Name, query.Project.Name, query.QueryText, Store(tfs));
+            WorkItemStore store = Store(tfs);
+            StoredQuery query = store.GetStoredQuery(new Guid(queryGuid));
+            return NewQueryDocument(query.Name, query.Project.Name, query.QueryText, store);
         }
 
         public IQueryDocument CreateQuery(TeamFoundationServer tfs, string projectName, bool isPublic, string queryText, object caller)

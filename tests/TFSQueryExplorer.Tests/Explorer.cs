@@ -99,11 +99,6 @@ namespace TFSQueryExplorer.Tests
             get { return form; }
         }
 
-        public string DataFile
-        {
-            get { return dataFile; }
-        }
-
         /// <summary>What the stand-ins showed as documents so far.</summary>
         public string Output
         {
