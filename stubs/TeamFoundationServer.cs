@@ -150,7 +150,7 @@ namespace Microsoft.TeamFoundation.WorkItemTracking.Client
     public class FieldDefinitionNotExistException : Exception
     {
         public FieldDefinitionNotExistException(string field)
-            : base("TF26027: A field definition " + field + " in the work item type definition file does not exist.")
+            : base("No field named " + field + " in the server data.")
         {
         }
     }
@@ -557,7 +557,7 @@ namespace Microsoft.TeamFoundation.WorkItemTracking.Client
                 if (query != null)
                     return query;
             }
-            throw new ArgumentException("TF26016: The stored query " + queryGuid + " does not exist.");
+            throw new ArgumentException("No stored query with guid " + queryGuid + ".");
         }
 
         public WorkItemCollection Query(string wiql)

@@ -115,7 +115,7 @@ namespace Microsoft.TeamFoundation.WorkItemTracking.Client
 
         private Exception Error(string message)
         {
-            return new InvalidOperationException("TF51005: The query references a field or syntax that is not valid: " + message + ".");
+            return new InvalidOperationException("Bad WIQL: " + message + ".");
         }
 
         private string Peek()

@@ -1,8 +1,10 @@
 // Stand-in for Visual Studio's start: sites the real TFSQueryExplorer package with the services it
 // asks for (so its Initialize runs), runs its command 257 as the View menu would, and runs the tool
-// window's message loop until it is closed.
+// window's message loop until it is closed. Like the .NET Framework, it shows an exception that a
+// handler leaves uncaught in a ThreadExceptionDialog, so the window stays open (Abort ends it).
 using System;
 using System.ComponentModel.Design;
+using System.Threading;
 using System.Windows.Forms;
 using EnvDTE80;
 using Microsoft.VisualStudio.Shell;
@@ -29,7 +31,16 @@ namespace Start
         [STAThread]
         public static void Main()
         {
+            Application.ThreadException += new ThreadExceptionEventHandler(Application_ThreadException);
             Application.Run(Open());
+        }
+
+        private static void Application_ThreadException(object sender, ThreadExceptionEventArgs e)
+        {
+            if (new ThreadExceptionDialog(e.Exception).ShowDialog() == DialogResult.Abort)
+            {
+                Application.Exit();
+            }
         }
     }
 }
