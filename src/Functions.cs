@@ -143,6 +143,7 @@ namespace TFSQueryExplorer
                 }
                 html.AppendLine("</tr>");
             }
+            html.AppendLine("</table></body></html>");
             return html.ToString();
 
         }//end GetQueryHtmlReport()

@@ -549,7 +549,7 @@ namespace TFSQueryExplorer
                         this.wis.FieldDefinitions[amf.cmbFieldName.Text].ReferenceName,
                         amf.txtSearchKey.Text);
 
-                    ListViewItem item = this.lvQuickSearchMappings.Items.Add(map.Name);
+                    ListViewItem item = this.lvQuickSearchMappings.Items.Add(amf.cmbFieldName.Text);
                     item.SubItems.Add(map.Key);
                 }
             }

@@ -580,10 +580,13 @@ namespace TFSQueryExplorer
                     // relabelled.
                     sq.Name = e.Label;
                     sq.Update();
-                    // A stored query node sits under a query group, which sits under the project.
-                    // Parent.Parent is therefore the project node, whose tag subtrees are searched
-                    // for tagged copies to rename.
-                    ProjectTreeNode projectNode = (ProjectTreeNode)e.Node.Parent.Parent;
+                    // A stored query node sits under a query group or a tag, below the project
+                    // node at level 1, whose tag subtrees are searched for tagged copies to rename.
+                    TreeNode projectNode = e.Node.Parent;
+                    while (projectNode.Level > 1)
+                    {
+                        projectNode = projectNode.Parent;
+                    }
                     foreach (TreeNode n in projectNode.Nodes)
                     {
                         if (n.GetType() == typeof(QueryTagTreeNode))
@@ -761,7 +764,10 @@ namespace TFSQueryExplorer
 
                             StoredQuery q = PasteQuery(storedQuery, g.ProjectInfo, scope);
 
-                            node.Nodes.Add(new StoredQueryTreeNode(q, QueryNodeType.StoredQuery));
+                            if (q != null)
+                            {
+                                node.Nodes.Add(new StoredQueryTreeNode(q, QueryNodeType.StoredQuery));
+                            }
                         }
                     }
                     catch (Exception ex)
@@ -1163,7 +1169,10 @@ namespace TFSQueryExplorer
                                 qs = QueryScope.Private;
                             }
                             StoredQuery copy = PasteQuery(sq, ((QueryGroupTreeNode)tvQueries.SelectedNode).ProjectInfo, qs);
-                            tvQueries.SelectedNode.Nodes.Add(new StoredQueryTreeNode(copy, QueryNodeType.StoredQuery));
+                            if (copy != null)
+                            {
+                                tvQueries.SelectedNode.Nodes.Add(new StoredQueryTreeNode(copy, QueryNodeType.StoredQuery));
+                            }
                         }
                     }
                 }
@@ -1254,8 +1263,19 @@ namespace TFSQueryExplorer
                 StoredQuery sq = ((StoredQueryTreeNode)tvQueries.SelectedNode).StoredQuery;
                 if (MessageBox.Show(string.Format("Are you sure that you want to delete the query '{0}'?", sq.Name), "Query Explorer", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                 {
+                    // The favorite goes too, so no later load looks the deleted query up.
+                    Functions.GetServer(tfs.Uri.AbsoluteUri, settings).Favorites.Remove(sq.QueryGuid.ToString());
+                    foreach (ListViewItem item in lvFavorites.Items)
+                    {
+                        if (((StoredQuery)item.Tag).QueryGuid == sq.QueryGuid)
+                        {
+                            item.Remove();
+                            break;
+                        }
+                    }
                     // Tag references are removed before the server delete, while SelectedNode
-                    // still points at the query node that the parent walk relies on.
+                    // still points at the query node that the parent walk relies on. This also
+                    // saves the settings.
                     RemoveQueryFromAllTags(sq.Project.Uri.AbsoluteUri, sq.QueryGuid.ToString());
                     sq.Project.StoredQueries.Remove(sq);
                     tvQueries.SelectedNode.Remove();

@@ -102,8 +102,8 @@ namespace TFSQueryExplorer
         }
 
         /// <summary>
-        /// Writes a default file when none exists, then loads it. Any failure is only shown in a
-        /// message box, leaving the document empty.
+        /// Writes a default file when none exists, then loads it. Any failure is shown in a message
+        /// box and thrown on, so no settings are built from an empty document.
         /// </summary>
         private void LoadXml()
         {
@@ -156,6 +156,7 @@ namespace TFSQueryExplorer
             catch (Exception e)
             {
                 MessageBox.Show(e.Message, "Query Explorer", MessageBoxButtons.OK, MessageBoxIcon.Error);                
+                throw;
             }
         }
 
@@ -196,7 +197,7 @@ namespace TFSQueryExplorer
         }
         /// <summary>
         /// Every root attribute and the htmlReportTableStyle element must be present; a missing one
-        /// throws here, including when LoadXml failed and the document is empty.
+        /// throws here.
         /// </summary>
         private void LoadSettings()
         {
@@ -287,7 +288,8 @@ namespace TFSQueryExplorer
 
         /// <summary>
         /// Rewrites the whole file from memory, so anything not held in these fields is lost. SMTP
-        /// server, sender, mapping and field values are written unescaped.
+        /// server, sender, table style and mapping values are escaped; field names are written as
+        /// stored.
         /// </summary>
         public void Save()
         {
@@ -296,12 +298,12 @@ namespace TFSQueryExplorer
             try
             {
 
-                streamWriter.WriteLine("<queryExplorerSettings useExistingConnection=\"{0}\" smtpServer=\"{1}\" fromAddress=\"{2}\" showFavorites=\"{3}\">", useExistingConnection.ToString(), smtpServer, fromAddress, showFavorites.ToString());
-                streamWriter.WriteLine("<htmlReportTableStyle>{0}</htmlReportTableStyle>", htmlReportTableStyle);
+                streamWriter.WriteLine("<queryExplorerSettings useExistingConnection=\"{0}\" smtpServer=\"{1}\" fromAddress=\"{2}\" showFavorites=\"{3}\">", useExistingConnection.ToString(), System.Security.SecurityElement.Escape(smtpServer), System.Security.SecurityElement.Escape(fromAddress), showFavorites.ToString());
+                streamWriter.WriteLine("<htmlReportTableStyle>{0}</htmlReportTableStyle>", System.Security.SecurityElement.Escape(htmlReportTableStyle));
                 streamWriter.WriteLine("<quickSearchMappings>");
                 foreach (QuickSearchMapping map in quickSearchMappings)
                 {
-                    streamWriter.WriteLine("<quickSearchMapping name=\"{0}\" key=\"{1}\"/>", map.Name, map.Key);
+                    streamWriter.WriteLine("<quickSearchMapping name=\"{0}\" key=\"{1}\"/>", System.Security.SecurityElement.Escape(map.Name), System.Security.SecurityElement.Escape(map.Key));
                 }   
                 streamWriter.WriteLine("</quickSearchMappings>");
 

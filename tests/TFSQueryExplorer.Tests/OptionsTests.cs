@@ -65,6 +65,17 @@ namespace TFSQueryExplorer.Tests
         }
 
         [Fact]
+        public void AnUnreadableSettingsFileIsShownAndLeftAsItIs()
+        {
+            using (Explorer explorer = new Explorer(true, "<queryExplorerSettings>"))
+            {
+                // The file's error, from the settings and again from the load, and nothing after it.
+                Assert.Equal(new string[] { explorer.Messages[0], explorer.Messages[0] }, explorer.Messages.ToArray());
+                Assert.Equal("<queryExplorerSettings>", Explorer.SettingsText);
+            }
+        }
+
+        [Fact]
         public void OptionsEditTheMappingsAndFieldsAndOkSavesThem()
         {
             using (Explorer explorer = new Explorer(true))
@@ -74,12 +85,14 @@ namespace TFSQueryExplorer.Tests
                 string saved = Explorer.SettingsText;
                 Assert.Contains("smtpServer=\"localhost\"", saved);
                 Assert.Contains("<htmlReportTableStyle>td {color:teal}</htmlReportTableStyle>", saved);
+                Assert.Contains("fromAddress=\"Team &lt;team@example&gt;\"", saved);
                 Assert.Equal("Title", editedField);
-                Assert.Contains("<quickSearchMappings>\n<quickSearchMapping name=\"Title\" key=\"t\"/>\n<quickSearchMapping name=\"History\" key=\"history\"/>\n<quickSearchMapping name=\"State\" key=\"state\"/>\n<quickSearchMapping name=\"Description\" key=\"description\"/>\n<quickSearchMapping name=\"Microsoft.VSTS.Common.Priority\" key=\"prio\"/>\n</quickSearchMappings>", saved.Replace("\r", ""));
+                Assert.Contains("<quickSearchMappings>\n<quickSearchMapping name=\"Title\" key=\"t\"/>\n<quickSearchMapping name=\"History\" key=\"history\"/>\n<quickSearchMapping name=\"State\" key=\"state\"/>\n<quickSearchMapping name=\"Description\" key=\"description\"/>\n<quickSearchMapping name=\"Priority\" key=\"prio\"/>\n</quickSearchMappings>", saved.Replace("\r", ""));
                 Assert.Contains("<searchFields>\n<searchField name=\"System.Title\" />\n<searchField name=\"System.History\" />\n<searchField name=\"System.Description\" />\n</searchFields>", saved.Replace("\r", ""));
                 Assert.Contains("<resultField name=\"Microsoft.VSTS.Common.Priority\" />", saved);
 
-                // The edited mapping searches at once.
+                // The saved file loads again, and the edited mapping searches.
+                explorer.Click("btnRefresh");
                 explorer.Get<ToolStripTextBox>("txtSearch").Text = "t:report prio:2";
                 explorer.Click("btnSearch");
                 Assert.Contains("Results: Search for t - report prio - 2\n2 | Report totals are rounded twice |", explorer.Output.Replace("\r", ""));
@@ -91,6 +104,7 @@ namespace TFSQueryExplorer.Tests
         {
             Get<TextBox>(form, "txtSmtpServer").Text = "localhost";
             Get<TextBox>(form, "txtHtmlReportTableStyle").Text = "td {color:teal}";
+            Get<TextBox>(form, "txtFromAddress").Text = "Team <team@example>";
             ListView mappings = Get<ListView>(form, "lvQuickSearchMappings");
             Get<TabControl>(form, "tcSettings").SelectedIndex = 1;
 

@@ -126,14 +126,22 @@ namespace TFSQueryExplorer.Tests
                 explorer.Type("Mine");
                 Assert.Contains("|Mine|", explorer.StoredQueries);
                 Assert.Equal("Mine", explorer.Node("Phoenix", "Release", "Hotfix").Nodes[0].Text);
+
+                // From a tagged copy under a sub-tag: the copy under the tag above follows.
+                explorer.Drop(explorer.Node("Phoenix", "My Queries", "Mine"), explorer.Node("Phoenix", "Release"), "tvQueries_DragDrop", explorer.Tree);
+                explorer.Tree.SelectedNode = explorer.Node("Phoenix", "Release", "Hotfix", "Mine");
+                explorer.Press(Keys.F2);
+                explorer.Type("Ours");
+                Assert.Contains("|Ours|", explorer.StoredQueries);
+                explorer.Node("Phoenix", "Release", "Ours");
                 Assert.Empty(explorer.Messages);
             }
         }
 
         [Fact]
-        public void DeleteAQueryTakesItOutOfEveryTagThenOffTheServer()
+        public void DeleteAQueryTakesItOutOfEveryTagAndTheFavoritesThenOffTheServer()
         {
-            using (Explorer explorer = Tagged())
+            using (Explorer explorer = new Explorer(true, Explorer.Settings("", "", Explorer.PhoenixTags, "<favorite guid=\"" + Explorer.ActiveBugs + "\"/>")))
             {
                 // A sub-tag added after the query was tagged follows the query's node in its tag.
                 explorer.RightClick(explorer.Node("Phoenix", "Release"));
@@ -147,6 +155,9 @@ namespace TFSQueryExplorer.Tests
                 Assert.Empty(explorer.Tree.Nodes.Find(Explorer.ActiveBugs, true));
                 Assert.DoesNotContain(Explorer.ActiveBugs, Explorer.SettingsText);
                 Assert.DoesNotContain("Active Bugs", explorer.StoredQueries);
+                Assert.Empty(explorer.Favorites.Items);
+                explorer.Click("btnRefresh");
+                Assert.Single(explorer.Messages);
 
                 // A project without tags.
                 explorer.RightClick(explorer.Node("Atlas", "My Queries", "Open Requirements"));
