@@ -797,7 +797,7 @@ namespace TFSQueryExplorer
                     TreeNode node = ((TreeView)sender).GetNodeAt(p);
                     if (node != null)
                     {
-                        object nodeType = node.GetType();
+                        Type nodeType = node.GetType();
                         if (nodeType == typeof(QueryTagTreeNode) || nodeType == typeof(QueryGroupTreeNode))
                         {
                             if (nodeType == typeof(QueryTagTreeNode))
