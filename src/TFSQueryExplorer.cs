@@ -52,9 +52,6 @@ namespace TFSQueryExplorer
             // is actually the only one.
             // The last flag is set to true so that if the tool window does not exists it will be created.
             ToolWindowPane window = this.FindToolWindow(typeof(QueryExplorerWindow), 0, true);
-            // The cast runs before the null check; a null window casts to null rather than
-            // throwing.
-            QueryExplorerWindow queryExplorerWindow = (QueryExplorerWindow)window;
 
             // A window without a frame cannot be shown, so failure is reported as a COM exception.
             if ((null == window) || (null == window.Frame))
@@ -83,7 +80,7 @@ namespace TFSQueryExplorer
             OleMenuCommandService mcs = GetService(typeof(IMenuCommandService)) as OleMenuCommandService;
             if (null != mcs)
             {
-                CommandID toolwndCommandID = new CommandID(GuidList.guidTFSQueryExplorerCmdSet, (int)257);
+                CommandID toolwndCommandID = new CommandID(GuidList.guidTFSQueryExplorerCmdSet, (int)PkgCmdIDList.cmdidTFSQueryExplorer);
                 MenuCommand toolResult = new MenuCommand(new EventHandler(ShowToolWindow), toolwndCommandID);
                 mcs.AddCommand(toolResult);
             }
