@@ -20,7 +20,7 @@ namespace TFSQueryExplorer
         public const string guidTFSQueryExplorerPkgString = "2a32c0da-7014-4fdb-b28d-9eed05023b40";
         public const string guidTFSQueryExplorerCmdSetString = "e313617e-898c-4d06-a01d-b94dbc83b3f0";
         /// <summary>
-        /// Same value as the Guid attribute on QueryExplorerWindow; change both together.
+        /// The Guid attribute on QueryExplorerWindow names this constant.
         /// </summary>
         public const string guidToolWindowPersistanceString = "7ffb992c-4cd0-4840-90df-00bfa813d445";
 

@@ -12,9 +12,9 @@ using Microsoft.VisualStudio.Shell.Interop;
 namespace TFSQueryExplorer
 {
     /// <summary>
-    /// Must match guidToolWindowPersistanceString in GuidList, which names the same window.
+    /// Takes its persistence guid from GuidList.
     /// </summary>
-    [Guid("7ffb992c-4cd0-4840-90df-00bfa813d445")]
+    [Guid(GuidList.guidToolWindowPersistanceString)]
     public class QueryExplorerWindow : ToolWindowPane
     {
         private QueryExplorer control;
@@ -37,7 +37,7 @@ namespace TFSQueryExplorer
         {
             get
             {
-                return (IWin32Window)this.control;
+                return this.control;
             }
         }
 
