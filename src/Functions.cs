@@ -58,9 +58,9 @@ namespace TFSQueryExplorer
             QueryTagTreeNode tagNode = new QueryTagTreeNode(tag);
                     
                     
-            foreach (QueryTag tag2 in tag.Tags)
+            foreach (QueryTag subTag in tag.Tags)
             {
-                tagNode.Nodes.Add(GetTagNode(projectName, tag2, wis));
+                tagNode.Nodes.Add(GetTagNode(projectName, subTag, wis));
             }
 
             foreach (string queryGuid in tag.QueryGuids)

@@ -315,9 +315,9 @@ namespace TFSQueryExplorer
                 streamWriter.WriteLine("</searchFields>");
 
                 streamWriter.WriteLine("<resultFields>");
-                foreach (string search in resultFields)
+                foreach (string result in resultFields)
                 {
-                    streamWriter.WriteLine("<resultField name=\"{0}\" />", search);
+                    streamWriter.WriteLine("<resultField name=\"{0}\" />", result);
                 }
                 streamWriter.WriteLine("</resultFields>");
 
